@@ -1,0 +1,34 @@
+using UnityEngine;
+using TMPro;
+
+[System.Serializable]
+public class PlayerEatenText : MonoBehaviour {
+
+	public void Awake () {
+	}
+
+	public void Start () {
+	}
+
+	public void Update () {
+		// Fades alpha by 1 per second, so a fully opaque text disappears in about one second while
+		// drifting up 1 unit/s. Once alpha reaches 0 it stops moving.
+		if (((TextMeshPro)GetComponent("TextMeshPro")).color.a > 0) {
+			var a = ((TextMeshPro)GetComponent("TextMeshPro")).color.a - 1 * Time.deltaTime;
+			var tempColor = ((TextMeshPro)GetComponent("TextMeshPro")).color;
+			tempColor.a = a;
+			((TextMeshPro)GetComponent("TextMeshPro")).color = tempColor;
+
+			var newY = transform.position.y + 1 * Time.deltaTime;
+			var pos = transform.position;
+			pos.y = newY;
+			transform.position = pos;
+		}
+	}
+
+	public void OnTriggerEnter2D(Collider2D other) {
+	}
+
+	public void OnCollisionEnter2D (Collision2D coll) {
+	}
+}
