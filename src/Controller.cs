@@ -68,6 +68,8 @@ public class Controller : MonoBehaviour {
 	public InputField InputField;
 	public GameObject tutorial;
 	public Color playerStripColour;
+	public bool ready = true; //The smash version's ball can slam.
+	public int totalPieces; //Pieces to smash in the smash version.
 	
 	public virtual void Awake () {
 		
@@ -482,6 +484,12 @@ public class Controller : MonoBehaviour {
 		// Same progress fraction as the bar, shown as a whole percentage.
 		resultsProgress.text = ((levelDistance-endPosObject.transform.position.z)/levelDistance*100).ToString("F0")+"% PROGRESS";
 		
+	}//End Function
+	
+	// A slam that broke nothing ends the smash version's run.
+	public virtual IEnumerator Lose() {
+		playing = false;
+		yield return StartCoroutine(GameOver());
 	}//End Function
 	
 	public virtual void Restart() {
