@@ -53,10 +53,10 @@ public class Player : MonoBehaviour {
 			GetComponent<Renderer> ().material = standardMaterial[0];
 
 		} else {
-			// AI speed comes from the per-level table indexed by the controller's current level.
+			// AI speed comes from the per-level table at the row the controller loaded (loadLevel).
 			// AISpeed is the target that Update eases speed back toward.
-			AISpeed = controller.GetComponent<Controller> ().AISpeedSet[controller.GetComponent<Controller> ().level];
-			speed = controller.GetComponent<Controller> ().AISpeedSet[controller.GetComponent<Controller> ().level];
+			AISpeed = controller.GetComponent<Controller> ().AISpeedSet[controller.GetComponent<Controller> ().loadLevel];
+			speed = controller.GetComponent<Controller> ().AISpeedSet[controller.GetComponent<Controller> ().loadLevel];
 			GetComponent<Renderer> ().material = standardMaterial[AINumber];
 			StartCoroutine(SetPosition());
 		}
