@@ -199,12 +199,14 @@ namespace UnityEngine {
 		internal IEnumerator routine;
 		internal MonoBehaviour owner;
 		internal bool done;
+		internal int steppedIn;
 		object waitingOn;
 		float until;
 
 		internal bool Ready => waitingOn is WaitForSeconds ? Time.time >= until : !(waitingOn is Coroutine inner) || inner.done;
 
 		internal void Step() {
+			steppedIn = Engine.frameCount;
 			if (!routine.MoveNext()) {
 				done = true;
 				Engine.coroutines.Remove(this);
@@ -222,6 +224,7 @@ namespace UnityEngine {
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<Object> doomed = new List<Object>();
+		internal static int frameCount;
 		static bool loading, inFrame;
 		static int pendingLevel = -1;
 
@@ -275,6 +278,7 @@ namespace UnityEngine {
 		// One frame: Start before a behaviour's first Update, Update, then coroutines, then Destroy.
 		public static void Frame(float deltaTime) {
 			inFrame = true;
+			frameCount++;
 			Time.deltaTime = deltaTime;
 			Time.time += deltaTime;
 			try {
@@ -287,7 +291,7 @@ namespace UnityEngine {
 					if (behaviour.running && behaviour.enabled && !behaviour.destroyed && behaviour.gameObject.activeInHierarchy)
 						Send(behaviour, "Update");
 				foreach (var coroutine in coroutines.ToArray())
-					if (coroutines.Contains(coroutine) && coroutine.Ready)
+					if (coroutines.Contains(coroutine) && coroutine.steppedIn != frameCount && coroutine.Ready)
 						coroutine.Step();
 				foreach (var obj in doomed.ToArray())
 					Remove(obj);
