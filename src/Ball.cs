@@ -38,6 +38,11 @@ public class Ball : MonoBehaviour {
 	/// example 5 * 0.02 = 0.1 of the gap.
 	/// </summary>
 	public virtual void Update () {
+		// A tap while the controller is ready starts the next slam.
+		if(Input.GetMouseButtonDown(0) && ((Controller)controller.GetComponent(typeof(Controller))).ready) {
+			((Controller)controller.GetComponent(typeof(Controller))).ready = false;
+			StartCoroutine(Slam());
+		}
 		//Camera
         Camera.main.transform.position = Vector3.Lerp(Camera.main.transform.position, new Vector3(Camera.main.transform.position.x, camOffset, Camera.main.transform.position.z), lerpInfluence * Time.deltaTime);
 	}
