@@ -385,11 +385,11 @@ public class Controller : MonoBehaviour {
 		confetti.SetActive(true);
 		float endPoint = player.transform.position.z + 100;
 		
-		while(player.transform.position.z < endPoint)
+		while(player.transform.position.z < endPoint - 1)
 		{
 			player.transform.position = new Vector3(player.transform.position.x, player.transform.position.y, Mathf.Lerp(player.transform.position.z, endPoint, 2f*Time.deltaTime));
-			// The lerp creeps toward endPoint, so this loop may run many iterations; each waits
-			// 0.1 to 0.5 seconds.
+			// The lerp creeps toward endPoint and stalls a hair short of it, so the loop stops one
+			// unit short; each of its many passes waits 0.1 to 0.5 seconds.
 			yield return new WaitForSeconds(Random.Range(0.1f,Random.Range(0.25f,0.5f)));
 			GameObject copy = (GameObject)Instantiate(playerPieces[Random.Range(0,playerPieces.Length)], player.gameObject.transform, false);
 			Vector3 rescale;
@@ -407,9 +407,9 @@ public class Controller : MonoBehaviour {
 			
 		}//End while
 		
-		for(int x = 0; x < 250; x++)
+		for(int x = 1; x < 250; x++)
 		{
-			// On the first pass x is 0, making both bounds infinite.
+			// The waits shrink as x grows, so the burst speeds up.
 			yield return new WaitForSeconds(Random.Range(0.1f/x,0.25f/x));
 			GameObject copy = (GameObject)Instantiate(playerPieces[Random.Range(0,playerPieces.Length)], player.gameObject.transform, false);
 			Vector3 rescale;

@@ -1,15 +1,15 @@
 using UnityEngine;
 using Xunit;
 
-// The smash version's objects beside the race scene's Controller; the test plays the physics
-// engine's part and sends the contacts.
-public class SmashTests {
+// The ball, with the smash version's objects, beside the race scene's Controller: the win (J10)
+// and the smash version (J14). The test plays the physics engine's part and sends the contacts.
+public class BallTests {
 	readonly Controller controller = Host.Load();
 	readonly Ball ball;
 	readonly CheckBox box;
 	readonly Collider2D line;
 
-	public SmashTests() {
+	public BallTests() {
 		controller.totalPieces = 4;
 		var smashLine = new GameObject("SmashLine");
 		smashLine.transform.parent = RaceScene.prefabs.transform;
@@ -43,6 +43,38 @@ public class SmashTests {
 		Assert.True(ball.boosting);
 		Assert.Equal(RigidbodyType2D.Static, ball.GetComponent<Rigidbody2D>().bodyType);
 		Assert.Equal(y - 2 * ball.speedDown * Host.Step, ball.transform.position.y, 4);
+	}
+
+	[Fact]
+	public void J10_AFinishContactStopsTheRacersBurstsThePlayerAndShowsTheResults() {
+		controller.ready = false;
+		Host.Tap(500, 100);
+		Engine.Run(2.3f);
+		Assert.True(controller.started);
+		var ai = controller.AIPlayers;
+		ai[1].SetActive(false);
+		float[] z = { ai[0].transform.position.z, ai[1].transform.position.z, ai[2].transform.position.z };
+		controller.player.transform.localScale = new Vector3(2, 2, 2);
+		ball.OnCollisionEnter2D(new Collision2D(Make("Finish", "Finish")));
+		Assert.True(ball.confetti.activeInHierarchy);
+		Assert.Equal(new[] { z[0] + 1, z[1], z[2] }, new[] { ai[0].transform.position.z, ai[1].transform.position.z, ai[2].transform.position.z });
+		Assert.Equal(new[] { 0f, 0f }, new[] { ai[0].GetComponent<Player>().speed, ai[2].GetComponent<Player>().speed });
+		Assert.False(controller.player.activeInHierarchy);
+		Assert.True(controller.whiteFlash.activeInHierarchy);
+		Assert.True(controller.confetti.activeInHierarchy);
+
+		for (int frame = 0; frame < 6000 && !controller.gameOver; frame++)
+			Engine.Frame(Host.Step);
+		var pieces = controller.player.transform;
+		Assert.InRange(pieces.childCount, 250, 600);
+		for (int i = 0; i < pieces.childCount; i++)
+			Assert.Equal(controller.playerPieces[0].transform.localScale, pieces.GetChild(i).lossyScale);
+		Assert.False(controller.started);
+		Assert.Equal(0, controller.speed);
+		Engine.Run(1.1f);
+		var finish = controller.endPosObject.transform.position.z;
+		Assert.Equal(((controller.levelDistance - finish) / controller.levelDistance * 100).ToString("F0") + "% PROGRESS", controller.resultsProgress.text);
+		Assert.True(controller.resultsUI.activeInHierarchy);
 	}
 
 	[Fact]
