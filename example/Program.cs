@@ -15,37 +15,42 @@ public static class Program {
 		Application.LoadLevel(0);
 		Engine.Frame(Step);
 		Show();
-		for (string line; (line = Console.ReadLine()) != null;) {
-			var words = line.Trim().Split(' ', 2);
-			var numbers = words.Length > 1 ? words[1].Split(' ').Select(w => float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out var n) ? n : 0).ToArray() : new float[0];
-			if (words[0] == "name")
-				RaceScene.nameField.text = words.Length > 1 ? words[1] : string.Empty;
-			else if (words[0] == "tap" && numbers.Length == 2) {
-				Input.Touch(numbers[0], numbers[1]);
-				Engine.Frame(Step);
-				Input.Release();
-				Engine.Frame(Step);
-			}
-			else if (words[0] == "drag" && numbers.Length == 2) {
-				for (int i = 0; i <= 10; i++) {
-					Input.Touch(numbers[0] + (numbers[1] - numbers[0]) * i / 10, 100);
-					Engine.Frame(Step);
-				}
-				Input.Release();
-				Engine.Frame(Step);
-			}
-			else if (words[0] == "wait" && numbers.Length == 1)
-				Engine.Run(numbers[0], Step);
-			else if (words[0] == "restart") {
-				RaceScene.controller.Restart();
-				Engine.Frame(Step);
-			}
-			else {
+		for (string line; (line = Console.ReadLine()) != null;)
+			if (Play(line))
+				Show();
+			else
 				Console.WriteLine("commands: name TEXT | tap X Y | drag X1 X2 | wait SECONDS | restart");
-				continue;
-			}
-			Show();
+	}
+
+	// Carries out one typed command; false for one it does not know.
+	public static bool Play(string line) {
+		var words = line.Trim().Split(' ', 2);
+		var numbers = words.Length > 1 ? words[1].Split(' ').Select(w => float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out var n) ? n : 0).ToArray() : new float[0];
+		if (words[0] == "name")
+			RaceScene.nameField.text = words.Length > 1 ? words[1] : string.Empty;
+		else if (words[0] == "tap" && numbers.Length == 2) {
+			Input.Touch(numbers[0], numbers[1]);
+			Engine.Frame(Step);
+			Input.Release();
+			Engine.Frame(Step);
 		}
+		else if (words[0] == "drag" && numbers.Length == 2) {
+			for (int i = 0; i <= 10; i++) {
+				Input.Touch(numbers[0] + (numbers[1] - numbers[0]) * i / 10, 100);
+				Engine.Frame(Step);
+			}
+			Input.Release();
+			Engine.Frame(Step);
+		}
+		else if (words[0] == "wait" && numbers.Length == 1)
+			Engine.Run(numbers[0], Step);
+		else if (words[0] == "restart") {
+			RaceScene.controller.Restart();
+			Engine.Frame(Step);
+		}
+		else
+			return false;
+		return true;
 	}
 
 	static void Show() {
