@@ -39,7 +39,7 @@ public class BallTests {
 	// A tap high on the screen, so the race's own start does not take it.
 	void Slam() {
 		var y = ball.transform.position.y;
-		Host.Tap(500, 1800);
+		Program.Play("tap 500 1800");
 		Assert.True(ball.boosting);
 		Assert.Equal(RigidbodyType2D.Static, ball.GetComponent<Rigidbody2D>().bodyType);
 		Assert.Equal(y - 2 * ball.speedDown * Host.Step, ball.transform.position.y, 4);
@@ -48,7 +48,7 @@ public class BallTests {
 	[Fact]
 	public void J10_AFinishContactStopsTheRacersBurstsThePlayerAndShowsTheResults() {
 		controller.ready = false;
-		Host.Tap(500, 100);
+		Program.Play("tap 500 100");
 		Engine.Run(2.3f);
 		Assert.True(controller.started);
 		var ai = controller.AIPlayers;
