@@ -185,17 +185,14 @@ namespace UnityEngine {
 		public Vector3 forward => rotation * new Vector3(0, 0, 1);
 	}
 
-	public class YieldInstruction {
-	}
-
-	public class WaitForSeconds : YieldInstruction {
+	public class WaitForSeconds {
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) {
 			this.seconds = seconds;
 		}
 	}
 
-	public class Coroutine : YieldInstruction {
+	public class Coroutine {
 		internal IEnumerator routine;
 		internal MonoBehaviour owner;
 		internal bool done;
@@ -272,8 +269,8 @@ namespace UnityEngine {
 				component.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(component, null);
 		}
 
-		static IEnumerable<MonoBehaviour> Running() =>
-			objects.ToArray().SelectMany(o => o.components.OfType<MonoBehaviour>().ToArray()).Where(b => b.enabled && !b.destroyed && b.gameObject.activeInHierarchy);
+		static MonoBehaviour[] Behaviours() => objects.ToArray().SelectMany(o => o.components.OfType<MonoBehaviour>()).ToArray();
+		static bool Live(MonoBehaviour behaviour) => behaviour.enabled && !behaviour.destroyed && behaviour.gameObject.activeInHierarchy;
 
 		// One frame: Start before a behaviour's first Update, Update, then coroutines, then Destroy.
 		public static void Frame(float deltaTime) {
@@ -282,13 +279,13 @@ namespace UnityEngine {
 			Time.deltaTime = deltaTime;
 			Time.time += deltaTime;
 			try {
-				foreach (var behaviour in Running().ToArray())
-					if (!behaviour.running && behaviour.enabled && behaviour.gameObject.activeInHierarchy) {
+				foreach (var behaviour in Behaviours())
+					if (!behaviour.running && Live(behaviour)) {
 						behaviour.running = true;
 						Send(behaviour, "Start");
 					}
-				foreach (var behaviour in Running().ToArray())
-					if (behaviour.running && behaviour.enabled && !behaviour.destroyed && behaviour.gameObject.activeInHierarchy)
+				foreach (var behaviour in Behaviours())
+					if (behaviour.running && Live(behaviour))
 						Send(behaviour, "Update");
 				foreach (var coroutine in coroutines.ToArray())
 					if (coroutines.Contains(coroutine) && coroutine.steppedIn != frameCount && coroutine.Ready)
