@@ -65,9 +65,8 @@ namespace UnityEngine {
 		}
 	}
 
-	// Hit by Physics.Raycast: a box of size around center, both scaled with the object.
+	// Hit by Physics.Raycast: a box of size around the object's position, scaled with it.
 	public class BoxCollider : Component {
-		public Vector3 center;
 		public Vector3 size = new Vector3(1, 1, 1);
 	}
 

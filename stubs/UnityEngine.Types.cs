@@ -166,7 +166,7 @@ namespace UnityEngine {
 			var length = (float)Math.Sqrt(direction.x * direction.x + direction.y * direction.y + direction.z * direction.z);
 			float[] from = { origin.x, origin.y, origin.z }, way = { direction.x / length, direction.y / length, direction.z / length };
 			foreach (var box in Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<BoxCollider>())) {
-				var centre = box.transform.position + Vector3.Scale(box.transform.lossyScale, box.center);
+				var centre = box.transform.position;
 				var half = Vector3.Scale(box.transform.lossyScale, box.size) * 0.5f;
 				float[] low = { centre.x - Math.Abs(half.x), centre.y - Math.Abs(half.y), centre.z - Math.Abs(half.z) };
 				float[] high = { centre.x + Math.Abs(half.x), centre.y + Math.Abs(half.y), centre.z + Math.Abs(half.z) };
