@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-// The ball, with the smash version's objects, beside the race scene's Controller: the win (J10)
-// and the smash version (J14). The test plays the physics engine's part and sends the contacts.
+// The ball, with the smash version's objects, beside the race scene's Controller: the win
+// and the smash version. The test plays the physics engine's part and sends the contacts.
 public class BallTests {
 	readonly Controller controller = Host.Load();
 	readonly Ball ball;
@@ -46,7 +46,7 @@ public class BallTests {
 	}
 
 	[Fact]
-	public void J10_AFinishContactStopsTheRacersBurstsThePlayerAndShowsTheResults() {
+	public void AFinishContactStopsTheRacersBurstsThePlayerAndShowsTheResults() {
 		controller.ready = false;
 		Program.Play("tap 500 100");
 		Engine.Run(2.3f);
@@ -78,7 +78,7 @@ public class BallTests {
 	}
 
 	[Fact]
-	public void J14_ATapWhileReadySlamsAndACheckBoxOnASmashableLineIsSmashable() {
+	public void ATapWhileReadySlamsAndACheckBoxOnASmashableLineIsSmashable() {
 		box.OnTriggerEnter2D(Make("Other").GetComponent<Collider2D>());
 		Assert.False(box.smashable);
 		box.OnTriggerEnter2D(line);
@@ -94,7 +94,7 @@ public class BallTests {
 	}
 
 	[Fact]
-	public void J14_ASlamBreaksSmashableBoxesUntilAnUnalignedOneThenTheNextTapSlamsAgain() {
+	public void ASlamBreaksSmashableBoxesUntilAnUnalignedOneThenTheNextTapSlamsAgain() {
 		Slam();
 		box.OnTriggerEnter2D(line);
 		ball.OnTriggerStay2D(box.GetComponent<Collider2D>());
@@ -116,7 +116,7 @@ public class BallTests {
 	}
 
 	[Fact]
-	public void J14_ASlamThatBreaksNothingLoses() {
+	public void ASlamThatBreaksNothingLoses() {
 		Slam();
 		ball.OnTriggerStay2D(box.GetComponent<Collider2D>());
 		Assert.False(controller.playing);
@@ -127,7 +127,7 @@ public class BallTests {
 	}
 
 	[Fact]
-	public void J14_ABouncerPushesTheBallUpAndTheCameraFollowsCamOffset() {
+	public void ABouncerPushesTheBallUpAndTheCameraFollowsCamOffset() {
 		ball.OnCollisionEnter2D(new Collision2D(Make("Bouncer", "Bouncer")));
 		Assert.Equal(ball.boost * Time.fixedDeltaTime, ball.GetComponent<Rigidbody2D>().velocity.y, 4);
 		ball.camOffset = 3;
@@ -138,7 +138,7 @@ public class BallTests {
 	}
 
 	[Fact]
-	public void J14_AMovingLineSlidesBetweenItsEndsInMoveTime() {
+	public void AMovingLineSlidesBetweenItsEndsInMoveTime() {
 		var moving = new GameObject("MovingLine").AddComponent<MovingLine>();
 		moving.moveTime = 1;
 		Engine.Frame(Host.Step);
@@ -154,7 +154,7 @@ public class BallTests {
 	}
 
 	[Fact]
-	public void J14_ASmashChunkIsPushedWithin50OfThrustSpunAndFades() {
+	public void ASmashChunkIsPushedWithin50OfThrustSpunAndFades() {
 		var chunk = new GameObject("SmashChunk");
 		var body = chunk.AddComponent<Rigidbody2D>();
 		var sprite = chunk.AddComponent<SpriteRenderer>();

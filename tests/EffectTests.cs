@@ -3,13 +3,13 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-// The player's effects (J12) and the debris and timer scripts (J13).
+// The player's effects and the debris and timer scripts.
 public class EffectTests {
 
 	static Material Colour(GameObject piece) => piece.GetComponent<Renderer>().material;
 
 	[Fact]
-	public void J12_RacersTakeTheirColourFlashZoomTheCameraAndTurnDamageableAgain() {
+	public void RacersTakeTheirColourFlashZoomTheCameraAndTurnDamageableAgain() {
 		var controller = Host.Load();
 		Program.Play("wait 0.1");
 		var player = RaceScene.player;
@@ -44,7 +44,7 @@ public class EffectTests {
 	}
 
 	[Fact]
-	public void J13_ASmashyPieceLaunchesAlongZHeldWithinTenAndEatenTextFadesUpward() {
+	public void ASmashyPieceLaunchesAlongZHeldWithinTenAndEatenTextFadesUpward() {
 		Host.Load();
 		var piece = new GameObject("SmashyPiece");
 		var body = piece.AddComponent<Rigidbody>();
@@ -68,7 +68,7 @@ public class EffectTests {
 	}
 
 	[Fact]
-	public void J13_TimersRemoveOrHideTheirObjects() {
+	public void TimersRemoveOrHideTheirObjects() {
 		Host.Load();
 		new GameObject("KillMe").AddComponent<KillMe>().waitTime = 0.5f;
 		new GameObject("DeactivateMe").AddComponent<DeactivateMe>().triggered = true;

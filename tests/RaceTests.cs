@@ -6,7 +6,7 @@ using Xunit;
 public class RaceTests {
 
 	[Fact]
-	public void J1_FirstStartWritesDefaultsOnceAndLaterStartsReadThemBack() {
+	public void FirstStartWritesDefaultsOnceAndLaterStartsReadThemBack() {
 		var controller = Host.Load();
 		Assert.Equal("Save Exists", PlayerPrefs.GetString("previoussave"));
 		Assert.Equal(1, controller.level);
@@ -33,7 +33,7 @@ public class RaceTests {
 	[InlineData(3, "MediumChunk", 5, 5)]
 	[InlineData(4, "HardChunk", 6, 6)]
 	[InlineData(9, "HardChunk", 6, 6)]
-	public void J2_StartBuildsTheTrackAndSpreadsTheRacers(int level, string pool, int chunks, int racers) {
+	public void StartBuildsTheTrackAndSpreadsTheRacers(int level, string pool, int chunks, int racers) {
 		var controller = Host.Load(level);
 		Engine.Frame(Host.Step);
 
@@ -61,7 +61,7 @@ public class RaceTests {
 	}
 
 	[Fact]
-	public void J5_SpeedReturnsToStartSpeedAndWallsScrollAtIt() {
+	public void SpeedReturnsToStartSpeedAndWallsScrollAtIt() {
 		var controller = Host.Load();
 		Engine.Frame(Host.Step);
 		var chunk = controller.levelMaster.transform.GetChild(1);
@@ -87,7 +87,7 @@ public class RaceTests {
 	}
 
 	[Fact]
-	public void J3_ALowTapStartsTheRaceAsGuestOrUnderTheTypedName() {
+	public void ALowTapStartsTheRaceAsGuestOrUnderTheTypedName() {
 		Host.Load();
 		PlayerPrefs.SetString("playerName", "Ann");
 		Application.LoadLevel(0);
@@ -118,7 +118,7 @@ public class RaceTests {
 	}
 
 	[Fact]
-	public void J4_ADragStepsOneLaneWithinOneToSevenOrSteersFreelyWithinTheOuterLanes() {
+	public void ADragStepsOneLaneWithinOneToSevenOrSteersFreelyWithinTheOuterLanes() {
 		var controller = Host.Load();
 		var player = controller.player.transform;
 		Program.Play("drag 500 1000");
@@ -157,7 +157,7 @@ public class RaceTests {
 	}
 
 	[Fact]
-	public void J6_EachRacerIsPlacedByTheRacersBehindIt() {
+	public void EachRacerIsPlacedByTheRacersBehindIt() {
 		var controller = Host.Load();
 		Program.Play("wait 0.1");
 		var ai = controller.AIPlayers;
@@ -169,7 +169,7 @@ public class RaceTests {
 	}
 
 	[Fact]
-	public void J7_TheLevelBarShowsTheShareOfTheTrackPassed() {
+	public void TheLevelBarShowsTheShareOfTheTrackPassed() {
 		var controller = Host.StartRace();
 		Program.Play("wait 2");
 		var finish = controller.endPosObject.transform.position.z;
@@ -178,7 +178,7 @@ public class RaceTests {
 	}
 
 	[Fact]
-	public void J11_RestartOrAHeldTouchOnceCanRestartIsSetLoadsTheSceneAgain() {
+	public void RestartOrAHeldTouchOnceCanRestartIsSetLoadsTheSceneAgain() {
 		var controller = Host.Load();
 		Program.Play("name Ann");
 		Program.Play("tap 500 100");

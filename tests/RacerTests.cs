@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// The AI racers (J8) and the tails (J9) in a started race at level 4, with six AI racers.
+// The AI racers and the tails in a started race at level 4, with six AI racers.
 public class RacerTests {
 	readonly Controller controller = Host.StartRace(4);
 
@@ -23,7 +23,7 @@ public class RacerTests {
 	}
 
 	[Fact]
-	public void J8_AnAIEasesToItsLaneAndItsSpeedAndAdvancesOnceStarted() {
+	public void AnAIEasesToItsLaneAndItsSpeedAndAdvancesOnceStarted() {
 		var ai = Clear(0, 2);
 		ai.transform.position = new Vector3(0, 0.5f, 500);
 		ai.speed = ai.AISpeed + 2;
@@ -38,7 +38,7 @@ public class RacerTests {
 	}
 
 	[Fact]
-	public void J8_AWallAheadMakesTheAIPickAFreeSideLaneWithinThree() {
+	public void AWallAheadMakesTheAIPickAFreeSideLaneWithinThree() {
 		// The lane, walls beside the lower and the upper lane, and the lane after the dodge.
 		var cases = new[] { (0, false, false, 0), (0, true, false, 1), (3, false, false, 2), (0, true, true, -1), (-3, true, true, -2) };
 		for (int x = 0; x < cases.Length; x++)
@@ -62,7 +62,7 @@ public class RacerTests {
 	}
 
 	[Fact]
-	public void J8_ABoostOrAnOrbInASideLanePullsTheAIOverOnce() {
+	public void ABoostOrAnOrbInASideLanePullsTheAIOverOnce() {
 		var boosted = Clear(0, 0);
 		Box("Boost", boosted, 1, 3);
 		var orbed = Clear(1, 0);
@@ -75,7 +75,7 @@ public class RacerTests {
 	}
 
 	[Fact]
-	public void J8_ACountdownEndChangesLaneUnlessADodgeHoldsIt() {
+	public void ACountdownEndChangesLaneUnlessADodgeHoldsIt() {
 		var edge = Clear(0, 3);
 		var middle = Clear(1, 0);
 		var holding = Clear(2, 0);
@@ -91,7 +91,7 @@ public class RacerTests {
 	}
 
 	[Fact]
-	public void J9_TailsFollowTheirHeads() {
+	public void TailsFollowTheirHeads() {
 		var player = RaceScene.player;
 		var tail = player.pieces[1].transform;
 		var z = tail.position.z;
