@@ -110,7 +110,7 @@ public class Controller : MonoBehaviour {
 		// growing while difficulty stays capped.
 		if(loadLevel>levelDifficulty.Length-1)
 			loadLevel = levelDifficulty.Length-1;
-		GameObject start = (GameObject)Instantiate(startLane, levelMaster.transform, false);
+		GameObject start = Instantiate(startLane, levelMaster.transform, false);
 		start.transform.position = spawner.transform.position;
 		start.transform.GetChild(0).GetComponent<TextMeshPro>().text = "LEVEL "+level;
 		levelBall[0].text = level.ToString();
@@ -125,7 +125,7 @@ public class Controller : MonoBehaviour {
 
 			if(levelDifficulty[loadLevel].y==-1)
 			{
-				GameObject veryEasy = (GameObject)Instantiate(veryEasyChunks[Random.Range(0,veryEasyChunks.Length)], levelMaster.transform, false);
+				GameObject veryEasy = Instantiate(veryEasyChunks[Random.Range(0,veryEasyChunks.Length)], levelMaster.transform, false);
 				veryEasy.transform.position = new Vector3(veryEasy.transform.position.x,veryEasy.transform.position.y, spawner.transform.position.z);
 				// Each chunk starts at the spawner and the spawner moves to two units past that
 				// chunk's last piece, so chunks of any length butt together.
@@ -133,27 +133,27 @@ public class Controller : MonoBehaviour {
 			}
 			else if(levelDifficulty[loadLevel].y==0)
 			{
-				GameObject easy = (GameObject)Instantiate(easyChunks[Random.Range(0,easyChunks.Length)], levelMaster.transform, false);
+				GameObject easy = Instantiate(easyChunks[Random.Range(0,easyChunks.Length)], levelMaster.transform, false);
 				easy.transform.position = new Vector3(easy.transform.position.x,easy.transform.position.y, spawner.transform.position.z);
 				spawner.transform.position = new Vector3(spawner.transform.position.x,spawner.transform.position.y, easy.GetComponent<Chunk>().lastPiece.transform.position.z+2);
 			}
 			
 			else if(levelDifficulty[loadLevel].y==1)
 			{
-				GameObject medium = (GameObject)Instantiate(mediumChunks[Random.Range(0,mediumChunks.Length)], levelMaster.transform, false);
+				GameObject medium = Instantiate(mediumChunks[Random.Range(0,mediumChunks.Length)], levelMaster.transform, false);
 				medium.transform.position = new Vector3(medium.transform.position.x,medium.transform.position.y, spawner.transform.position.z);
 				spawner.transform.position = new Vector3(spawner.transform.position.x,spawner.transform.position.y, medium.GetComponent<Chunk>().lastPiece.transform.position.z+2);
 			}
 			else if(levelDifficulty[loadLevel].y==2)
 			{
-				GameObject hard = (GameObject)Instantiate(hardChunks[Random.Range(0,hardChunks.Length)], levelMaster.transform, false);
+				GameObject hard = Instantiate(hardChunks[Random.Range(0,hardChunks.Length)], levelMaster.transform, false);
 				hard.transform.position = new Vector3(hard.transform.position.x,hard.transform.position.y, spawner.transform.position.z);
 				spawner.transform.position = new Vector3(spawner.transform.position.x,spawner.transform.position.y, hard.GetComponent<Chunk>().lastPiece.transform.position.z+2);
 			}
 		}//End For loop
 		// Ten-unit gap before the finish lane.
 		spawner.transform.position = new Vector3(spawner.transform.position.x,spawner.transform.position.y,spawner.transform.position.z+10);
-		GameObject finish = (GameObject)Instantiate(finishLane, levelMaster.transform, false);
+		GameObject finish = Instantiate(finishLane, levelMaster.transform, false);
 		finish.transform.position = spawner.transform.position;
 		endPosObject = finish;
 		// Total track length used for the progress bar and the final progress percentage.
@@ -164,7 +164,7 @@ public class Controller : MonoBehaviour {
 			// 20 units (260/13) further than the last.
 			AISpawner.transform.position = new Vector3(AISpawner.transform.position.x,AISpawner.transform.position.y,AISpawner.transform.position.z+levelDistance/(numberofAI[loadLevel]+10));
 			
-			GameObject AItoCreate = (GameObject)Instantiate(AIPlayerPrefab, null, false);
+			GameObject AItoCreate = Instantiate(AIPlayerPrefab, null, false);
 			// AIPlayers must already be sized to at least numberofAI for this level; the array is
 			// filled, not grown.
 			AIPlayers[x] = AItoCreate.transform.GetChild(0).gameObject;
@@ -188,8 +188,8 @@ public class Controller : MonoBehaviour {
 		{
 			// Progress fraction from how far the finish object's z sits from the track length; the
 			// bar is scaled on x by it.
-			float temp = (levelDistance-endPosObject.transform.position.z)/levelDistance;
-			levelBar.transform.localScale =  new Vector3(temp,levelBar.transform.localScale.y,levelBar.transform.localScale.z);
+			float progress = (levelDistance-endPosObject.transform.position.z)/levelDistance;
+			levelBar.transform.localScale =  new Vector3(progress,levelBar.transform.localScale.y,levelBar.transform.localScale.z);
 		}
 		
 		// Boosted speed decays, slowed speed recovers, both at boostDecrease per second, until
@@ -391,7 +391,7 @@ public class Controller : MonoBehaviour {
 			// The lerp creeps toward endPoint and stalls a hair short of it, so the loop stops one
 			// unit short; each of its many passes waits 0.1 to 0.5 seconds.
 			yield return new WaitForSeconds(Random.Range(0.1f,Random.Range(0.25f,0.5f)));
-			GameObject copy = (GameObject)Instantiate(playerPieces[Random.Range(0,playerPieces.Length)], player.gameObject.transform, false);
+			GameObject copy = Instantiate(playerPieces[Random.Range(0,playerPieces.Length)], player.gameObject.transform, false);
 			Vector3 rescale;
 			// Pieces are children of the player, so dividing by the player's scale keeps their
 			// world size as in the prefab.
@@ -411,7 +411,7 @@ public class Controller : MonoBehaviour {
 		{
 			// The waits shrink as x grows, so the burst speeds up.
 			yield return new WaitForSeconds(Random.Range(0.1f/x,0.25f/x));
-			GameObject copy = (GameObject)Instantiate(playerPieces[Random.Range(0,playerPieces.Length)], player.gameObject.transform, false);
+			GameObject copy = Instantiate(playerPieces[Random.Range(0,playerPieces.Length)], player.gameObject.transform, false);
 			Vector3 rescale;
 			rescale.x = copy.transform.localScale.x/player.transform.localScale.x;
 			rescale.y = copy.transform.localScale.y/player.transform.localScale.y;
