@@ -38,16 +38,14 @@ public class Player : MonoBehaviour {
 	public bool AIPlaying;
 
 	public void Awake () {
-		this.controller = GameObject.Find("Controller") as GameObject;
+		this.controller = GameObject.Find("Controller");
 
-		this.levelMaster = GameObject.Find("Level") as GameObject;
+		this.levelMaster = GameObject.Find("Level");
 
-		this.mainPlayer = GameObject.Find("Player1") as GameObject;
+		this.mainPlayer = GameObject.Find("Player1");
 	}
 
 	public void Start () {
-
-		var ifStatement = true;
 
 		if (isAI == false) {
 			GetComponent<Renderer> ().material = standardMaterial[0];
@@ -65,7 +63,7 @@ public class Player : MonoBehaviour {
 		// material.
 		for (int x = 1; x < pieces.Length; x++) {
 
-			if (pieces[x].GetComponent<Renderer> ().enabled == ifStatement) {
+			if (pieces[x].GetComponent<Renderer> ().enabled) {
 				if (isAI == false) {
 					pieces[x].GetComponent<Renderer> ().material = standardMaterial[0];
 				} else {
@@ -77,10 +75,8 @@ public class Player : MonoBehaviour {
 
 	public void Update () {
 
-		var ifStatement = true;
-
 		// AI steering runs only while this AI is alive and AIPlaying is set.
-		if (isAI && !AIDead && AIPlaying == ifStatement) {
+		if (isAI && !AIDead && AIPlaying) {
 			// The lane integer is used directly as the target x, so lanes are one world unit
 			// apart, from -3 to 3.
 			transform.position = Vector3.Lerp(transform.position, new Vector3(lane, transform.position.y, transform.position.z), lerpInfluence * Time.deltaTime);
@@ -223,11 +219,10 @@ public class Player : MonoBehaviour {
 	/// Hidden tail pieces are skipped.
 	/// </summary>
 	public IEnumerator Flash () {
-		var ifStatement = true;
 		for (var x = 0; x < 4; x++) {
 			GetComponent<Renderer>().material = hitMaterial;
 			for (int z = 1; z < pieces.Length; z++) {
-				if (pieces[z].GetComponent<Renderer>().enabled == ifStatement) {
+				if (pieces[z].GetComponent<Renderer>().enabled) {
 					pieces[z].GetComponent<Renderer>().material = hitMaterial;
 				}
 			}
@@ -238,7 +233,7 @@ public class Player : MonoBehaviour {
 				GetComponent<Renderer>().material = standardMaterial[AINumber];
 			}
 			for (int y = 1; y < pieces.Length; y++) {
-				if (pieces[y].GetComponent<Renderer>().enabled == ifStatement) {
+				if (pieces[y].GetComponent<Renderer>().enabled) {
 					if (isAI == false) {
 						pieces[y].GetComponent<Renderer>().material = standardMaterial[0];
 					} else {

@@ -8,7 +8,7 @@ public class Walls : MonoBehaviour {
 	}
 
 	public void Start () {
-		controller = GameObject.Find("Controller") as GameObject;
+		controller = GameObject.Find("Controller");
 	}
 
 	public void Update () {
