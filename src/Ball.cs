@@ -39,8 +39,8 @@ public class Ball : MonoBehaviour {
 	/// </summary>
 	public virtual void Update () {
 		// A tap while the controller is ready starts the next slam.
-		if(Input.GetMouseButtonDown(0) && ((Controller)controller.GetComponent(typeof(Controller))).ready) {
-			((Controller)controller.GetComponent(typeof(Controller))).ready = false;
+		if(Input.GetMouseButtonDown(0) && controller.GetComponent<Controller>().ready) {
+			controller.GetComponent<Controller>().ready = false;
 			StartCoroutine(Slam());
 		}
 		//Camera
@@ -59,7 +59,7 @@ public class Ball : MonoBehaviour {
 		else if(coll.gameObject.transform.tag == "Finish"){
 			// Confetti is shown before the win coroutine starts.
 			confetti.active = true;
-			StartCoroutine(((Controller)controller.GetComponent(typeof(Controller))).Win());
+			StartCoroutine(controller.GetComponent<Controller>().Win());
 			GetComponent<Rigidbody2D>().AddForce(new Vector2(0, boost));
 		}
 	}
@@ -82,10 +82,10 @@ public class Ball : MonoBehaviour {
 	
 	public virtual void CheckHit (GameObject checkBox) {
 		// A box is smashable only while it overlaps a line tagged "Smashable".
-		if(((CheckBox)checkBox.GetComponent(typeof(CheckBox))).smashable == true){
+		if(checkBox.GetComponent<CheckBox>().smashable == true){
 			smashesBlocks += 1;
 			hasSmashed = true;
-			((CheckBox)checkBox.GetComponent(typeof(CheckBox))).smashable = false;
+			checkBox.GetComponent<CheckBox>().smashable = false;
 			
 			// The box and the camera target both drop 0.75 so the camera follows the descent.
 			checkBox.transform.position = new Vector3(checkBox.transform.position.x, checkBox.transform.position.y - 0.75f, checkBox.transform.position.z);
@@ -95,10 +95,10 @@ public class Ball : MonoBehaviour {
             instance.transform.position = checkBox.transform.position;
             // x is forced to 0 so the smash line is always centered horizontally.
             instance.transform.position = new Vector3(0, instance.transform.position.y, instance.transform.position.z);
-			Destroy(((CheckBox)checkBox.GetComponent(typeof(CheckBox))).whichLine.transform.parent.gameObject);
+			Destroy(checkBox.GetComponent<CheckBox>().whichLine.transform.parent.gameObject);
 			
 			// Bar width is the fraction broken, for example 3 / 12 = 0.25.
-			progressBar.transform.localScale = new Vector3(smashesBlocks / ((Controller)controller.GetComponent(typeof(Controller))).totalPieces ,- 0.4f, 0);
+			progressBar.transform.localScale = new Vector3(smashesBlocks / controller.GetComponent<Controller>().totalPieces ,- 0.4f, 0);
 		}
         else {
 			// An unaligned block ends the slam.
@@ -109,11 +109,11 @@ public class Ball : MonoBehaviour {
 				GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Dynamic;
 				hasSmashed = false;
 				boosting = false;
-				((Controller)controller.GetComponent(typeof(Controller))).ready = true;
+				controller.GetComponent<Controller>().ready = true;
 				hitAgain = true;
 			}
             else {
-                StartCoroutine(((Controller)controller.GetComponent(typeof(Controller))).Lose());
+                StartCoroutine(controller.GetComponent<Controller>().Lose());
             }
 		}
 	}

@@ -13,11 +13,11 @@ public class PlayerEatenText : MonoBehaviour {
 	public void Update () {
 		// Fades alpha by 1 per second, so a fully opaque text disappears in about one second while
 		// drifting up 1 unit/s. Once alpha reaches 0 it stops moving.
-		if (((TextMeshPro)GetComponent("TextMeshPro")).color.a > 0) {
-			var a = ((TextMeshPro)GetComponent("TextMeshPro")).color.a - 1 * Time.deltaTime;
-			var tempColor = ((TextMeshPro)GetComponent("TextMeshPro")).color;
+		if (GetComponent<TextMeshPro>().color.a > 0) {
+			var a = GetComponent<TextMeshPro>().color.a - 1 * Time.deltaTime;
+			var tempColor = GetComponent<TextMeshPro>().color;
 			tempColor.a = a;
-			((TextMeshPro)GetComponent("TextMeshPro")).color = tempColor;
+			GetComponent<TextMeshPro>().color = tempColor;
 
 			var newY = transform.position.y + 1 * Time.deltaTime;
 			var pos = transform.position;

@@ -18,11 +18,11 @@ public class SmashChunk : MonoBehaviour {
 	public virtual void Update () {
 		// Alpha drops by 1 per second, so a fully opaque piece fades in about one second; the last
 		// step can take alpha slightly below 0.
-		if(((SpriteRenderer)GetComponent(typeof(SpriteRenderer))).color.a > 0) { 
-			float alpha = ((SpriteRenderer)GetComponent(typeof(SpriteRenderer))).color.a  - (1 * Time.deltaTime);
-			Color ourcolor = ((SpriteRenderer)GetComponent(typeof(SpriteRenderer))).color;
+		if(GetComponent<SpriteRenderer>().color.a > 0) { 
+			float alpha = GetComponent<SpriteRenderer>().color.a  - (1 * Time.deltaTime);
+			Color ourcolor = GetComponent<SpriteRenderer>().color;
 			ourcolor.a = alpha;
-			((SpriteRenderer)GetComponent(typeof(SpriteRenderer))).color = ourcolor;	
+			GetComponent<SpriteRenderer>().color = ourcolor;	
 		}
 	}
 	

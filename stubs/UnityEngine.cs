@@ -73,8 +73,6 @@ namespace UnityEngine {
 		public Transform transform => owner.transform;
 		public string tag { get => owner.tag; set => owner.tag = value; }
 		public T GetComponent<T>() => owner.GetComponent<T>();
-		public Component GetComponent(Type type) => owner.GetComponent(type);
-		public Component GetComponent(string type) => owner.GetComponent(type);
 	}
 
 	public class Behaviour : Component {
@@ -128,8 +126,6 @@ namespace UnityEngine {
 		}
 
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-		public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
-		public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type);
 
 		public void SetActive(bool value) {
 			self = value;
