@@ -82,20 +82,20 @@ public class Player : MonoBehaviour {
 			transform.position = Vector3.Lerp(transform.position, new Vector3(lane, transform.position.y, transform.position.z), lerpInfluence * Time.deltaTime);
 
 			var fwd = transform.forward;
-			var middle = transform.position;
+			var rightEdge = transform.position;
 			// The ±0.35 rays cover the body width for wall checks. The ±1.35 rays below probe the
 			// neighbouring lanes.
-			middle.x = middle.x + 0.35f;
-			var middle2 = transform.position;
-			middle2.x = middle2.x - 0.35f;
+			rightEdge.x = rightEdge.x + 0.35f;
+			var leftEdge = transform.position;
+			leftEdge.x = leftEdge.x - 0.35f;
 
-			var middle3 = transform.position;
-			middle3.x = middle3.x + 1.35f;
-			var middle4 = transform.position;
-			middle4.x = middle4.x - 1.35f;
+			var rightLane = transform.position;
+			rightLane.x = rightLane.x + 1.35f;
+			var leftLane = transform.position;
+			leftLane.x = leftLane.x - 1.35f;
 
-			Debug.DrawLine(middle, (middle + fwd * distance), Color.red);
-			Debug.DrawLine(middle2, (middle2 + fwd * distance), Color.red);
+			Debug.DrawLine(rightEdge, (rightEdge + fwd * distance), Color.red);
+			Debug.DrawLine(leftEdge, (leftEdge + fwd * distance), Color.red);
 
 			var hitSomething = false;
 			RaycastHit hit;
@@ -103,26 +103,26 @@ public class Player : MonoBehaviour {
 			RaycastHit hit3;
 			RaycastHit hit4;
 
-			if (Physics.Raycast(middle, fwd, out hit, distance) == true && hit.transform.gameObject.tag == "Wall" && canHit == true) {
+			if (Physics.Raycast(rightEdge, fwd, out hit, distance) == true && hit.transform.gameObject.tag == "Wall" && canHit == true) {
 				hitSomething = true;
-			} else if (Physics.Raycast(middle2, fwd, out hit2, distance) == true && hit2.transform.gameObject.tag == "Wall" && canHit == true) {
+			} else if (Physics.Raycast(leftEdge, fwd, out hit2, distance) == true && hit2.transform.gameObject.tag == "Wall" && canHit == true) {
 				hitSomething = true;
 			}
 
 			// Boost and orb checks can each change the lane once. lockedToBoost then blocks
 			// further pickup steering, and nothing in this class clears it.
-			if (Physics.Raycast(middle3, fwd, out hit3, distance * 0.75f) == true && hit3.transform.gameObject.tag == "Boost" && lockedToBoost == false && canHit == true) {
+			if (Physics.Raycast(rightLane, fwd, out hit3, distance * 0.75f) == true && hit3.transform.gameObject.tag == "Boost" && lockedToBoost == false && canHit == true) {
 				lane++;
 				lockedToBoost = true;
-			} else if (Physics.Raycast(middle4, fwd, out hit4, distance * 0.75f) == true && hit4.transform.gameObject.tag == "Boost" && lockedToBoost == false && canHit == true) {
+			} else if (Physics.Raycast(leftLane, fwd, out hit4, distance * 0.75f) == true && hit4.transform.gameObject.tag == "Boost" && lockedToBoost == false && canHit == true) {
 				lane--;
 				lockedToBoost = true;
 			}
 
-			if (Physics.Raycast(middle3, fwd, out hit3, distance * 0.75f) == true && hit3.transform.gameObject.tag == "Orb" && lockedToBoost == false && canHit == true) {
+			if (Physics.Raycast(rightLane, fwd, out hit3, distance * 0.75f) == true && hit3.transform.gameObject.tag == "Orb" && lockedToBoost == false && canHit == true) {
 				lane++;
 				lockedToBoost = true;
-			} else if (Physics.Raycast(middle4, fwd, out hit4, distance * 0.75f) == true && hit4.transform.gameObject.tag == "Orb" && lockedToBoost == false && canHit == true) {
+			} else if (Physics.Raycast(leftLane, fwd, out hit4, distance * 0.75f) == true && hit4.transform.gameObject.tag == "Orb" && lockedToBoost == false && canHit == true) {
 				lane--;
 				lockedToBoost = true;
 			}
@@ -139,16 +139,16 @@ public class Player : MonoBehaviour {
 				RaycastHit rightFwd;
 				RaycastHit leftFwd;
 
-				var middleRight = transform.position;
+				var middleLeft = transform.position;
 				// This ray is at x-1.35, and a wall there blocks moving to a lower lane. The ray
 				// at x+1.35 blocks moving to a higher lane.
-				middleRight.x = middleRight.x - 1.35f;
-				var middleLeft = transform.position;
-				middleLeft.x = middleLeft.x + 1.35f;
+				middleLeft.x = middleLeft.x - 1.35f;
+				var middleRight = transform.position;
+				middleRight.x = middleRight.x + 1.35f;
 
-				if (Physics.Raycast(middleRight, fwd, out rightFwd, distance * 0.75f) == true && rightFwd.transform.gameObject.tag == "Wall") {
+				if (Physics.Raycast(middleLeft, fwd, out leftFwd, distance * 0.75f) == true && leftFwd.transform.gameObject.tag == "Wall") {
 					hitLeft = true;
-				} if (Physics.Raycast(middleLeft, fwd, out leftFwd, distance * 0.75f) == true && leftFwd.transform.gameObject.tag == "Wall") {
+				} if (Physics.Raycast(middleRight, fwd, out rightFwd, distance * 0.75f) == true && rightFwd.transform.gameObject.tag == "Wall") {
 					hitRight = true;
 				}
 
