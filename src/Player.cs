@@ -190,10 +190,8 @@ public class Player : MonoBehaviour {
 			// and controller speed 10, z advances 12/s. With controller speed 14, it advances 8/s.
 			var speedFix = 10 - controller.GetComponent<Controller>().speed;
 
-			var newSpeed = transform.position.z + (speed + speedFix) * Time.deltaTime;
-
 			var pos = transform.position;
-			pos.z = newSpeed;
+			pos.z += (speed + speedFix) * Time.deltaTime;
 			transform.position = pos;
 		}
 	}

@@ -14,14 +14,12 @@ public class PlayerEatenText : MonoBehaviour {
 		// Fades alpha by 1 per second, so a fully opaque text disappears in about one second while
 		// drifting up 1 unit/s. Once alpha reaches 0 it stops moving.
 		if (GetComponent<TextMeshPro>().color.a > 0) {
-			var a = GetComponent<TextMeshPro>().color.a - 1 * Time.deltaTime;
 			var tempColor = GetComponent<TextMeshPro>().color;
-			tempColor.a = a;
+			tempColor.a -= 1 * Time.deltaTime;
 			GetComponent<TextMeshPro>().color = tempColor;
 
-			var newY = transform.position.y + 1 * Time.deltaTime;
 			var pos = transform.position;
-			pos.y = newY;
+			pos.y += 1 * Time.deltaTime;
 			transform.position = pos;
 		}
 	}

@@ -19,9 +19,8 @@ public class SmashChunk : MonoBehaviour {
 		// Alpha drops by 1 per second, so a fully opaque piece fades in about one second; the last
 		// step can take alpha slightly below 0.
 		if(GetComponent<SpriteRenderer>().color.a > 0) { 
-			float alpha = GetComponent<SpriteRenderer>().color.a  - (1 * Time.deltaTime);
 			Color ourcolor = GetComponent<SpriteRenderer>().color;
-			ourcolor.a = alpha;
+			ourcolor.a -= 1 * Time.deltaTime;
 			GetComponent<SpriteRenderer>().color = ourcolor;	
 		}
 	}

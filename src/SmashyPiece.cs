@@ -17,44 +17,38 @@ public class SmashyPiece : MonoBehaviour {
 		// Each axis is clamped to ±10 separately every frame, so the total speed can still reach
 		// about 17.3 when all three axes are at the cap.
 		if (GetComponent<Rigidbody>().velocity.x > 10) {
-			var newX = 10;
 			var vel = GetComponent<Rigidbody>().velocity;
-			vel.x = newX;
+			vel.x = 10;
 			GetComponent<Rigidbody>().velocity = vel;
 		}
 
 		if (GetComponent<Rigidbody>().velocity.x < -10) {
-			var newX = -10;
 			var vel = GetComponent<Rigidbody>().velocity;
-			vel.x = newX;
+			vel.x = -10;
 			GetComponent<Rigidbody>().velocity = vel;
 		}
 
 		if (GetComponent<Rigidbody>().velocity.y > 10) {
-			var newX = 10;
 			var vel = GetComponent<Rigidbody>().velocity;
-			vel.y = newX;
+			vel.y = 10;
 			GetComponent<Rigidbody>().velocity = vel;
 		}
 
 		if (GetComponent<Rigidbody>().velocity.y < -10) {
-			var newX = -10;
 			var vel = GetComponent<Rigidbody>().velocity;
-			vel.y = newX;
+			vel.y = -10;
 			GetComponent<Rigidbody>().velocity = vel;
 		}
 
 		if (GetComponent<Rigidbody>().velocity.z > 10) {
-			var newX = 10;
 			var vel = GetComponent<Rigidbody>().velocity;
-			vel.z = newX;
+			vel.z = 10;
 			GetComponent<Rigidbody>().velocity = vel;
 		}
 
 		if (GetComponent<Rigidbody>().velocity.z < -10) {
-			var newX = -10;
 			var vel = GetComponent<Rigidbody>().velocity;
-			vel.z = newX;
+			vel.z = -10;
 			GetComponent<Rigidbody>().velocity = vel;
 		}
 	}

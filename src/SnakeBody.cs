@@ -16,10 +16,8 @@ public class SnakeBody : MonoBehaviour {
 		if (isAI == true) {
 			// An AI tail sits a fixed distance behind the head: tailNumber × offset. For example,
 			// 3 × 0.5 places it 1.5 units back.
-			var newZ = head.transform.position.z - tailNumber * offset;
-
 			var pos = transform.position;
-			pos.z = newZ;
+			pos.z = head.transform.position.z - tailNumber * offset;
 			transform.position = pos;
 		}
 	}
@@ -29,9 +27,8 @@ public class SnakeBody : MonoBehaviour {
 		if (isAI == true) {
 			// z is set exactly first and then lerped toward the head's z. The resulting z
 			// therefore lies between the spacing position and the head.
-			var newZ = head.transform.position.z - tailNumber * offset;
 			var pos = transform.position;
-			pos.z = newZ;
+			pos.z = head.transform.position.z - tailNumber * offset;
 			transform.position = pos;
 
 			transform.position = Vector3.Lerp(transform.position, new Vector3(head.transform.position.x, transform.position.y, head.transform.position.z), lerpInfluence * Time.deltaTime);

@@ -15,9 +15,8 @@ public class Walls : MonoBehaviour {
 
 		// Walls move toward -z at the controller speed, which makes the track appear to scroll
 		// past a stationary player.
-		var newPos = transform.position.z - controller.GetComponent<Controller>().speed * Time.deltaTime;
 		var pos = transform.position;
-		pos.z = newPos;
+		pos.z -= controller.GetComponent<Controller>().speed * Time.deltaTime;
 		transform.position = pos;
 	}
 
