@@ -6,8 +6,6 @@ using UnityEngine;
 public class MovingLine : MonoBehaviour {
     public float moveTime;
 
-    public MovingLine() {}
-
     public virtual void Awake() {}
 
     public virtual void Start() => StartCoroutine(Move());
