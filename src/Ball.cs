@@ -113,6 +113,7 @@ public class Ball : MonoBehaviour {
 				hitAgain = true;
 			}
             else {
+                boosting = false;
                 StartCoroutine(controller.GetComponent<Controller>().Lose());
             }
 		}

@@ -120,6 +120,10 @@ public class BallTests {
 		Slam();
 		ball.OnTriggerStay2D(box.GetComponent<Collider2D>());
 		Assert.False(controller.playing);
+		// The ball rests on the box: a line sliding over it afterwards breaks nothing.
+		box.OnTriggerEnter2D(line);
+		ball.OnTriggerStay2D(box.GetComponent<Collider2D>());
+		Assert.Equal(0, ball.smashesBlocks);
 		Engine.Run(1.1f);
 		Assert.True(controller.gameOver);
 		Assert.True(controller.resultsUI.activeInHierarchy);
