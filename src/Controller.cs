@@ -380,7 +380,7 @@ public class Controller : MonoBehaviour {
 			}
 			
 		}
-		player.gameObject.SetActive(false);
+		player.GetComponent<Renderer>().enabled = false;
 		whiteFlash.SetActive(true);
 		confetti.SetActive(true);
 		float endPoint = player.transform.position.z + 100;

@@ -59,7 +59,7 @@ public class BallTests {
 		Assert.True(ball.confetti.activeInHierarchy);
 		Assert.Equal(new[] { z[0] + 1, z[1], z[2] }, new[] { ai[0].transform.position.z, ai[1].transform.position.z, ai[2].transform.position.z });
 		Assert.Equal(new[] { 0f, 0f }, new[] { ai[0].GetComponent<Player>().speed, ai[2].GetComponent<Player>().speed });
-		Assert.False(controller.player.activeInHierarchy);
+		Assert.False(controller.player.GetComponent<Renderer>().enabled);
 		Assert.True(controller.whiteFlash.activeInHierarchy);
 		Assert.True(controller.confetti.activeInHierarchy);
 
@@ -67,8 +67,10 @@ public class BallTests {
 			Engine.Frame(Host.Step);
 		var pieces = controller.player.transform;
 		Assert.InRange(pieces.childCount, 250, 600);
-		for (int i = 0; i < pieces.childCount; i++)
+		for (int i = 0; i < pieces.childCount; i++) {
 			Assert.Equal(controller.playerPieces[0].transform.localScale, pieces.GetChild(i).lossyScale);
+			Assert.True(pieces.GetChild(i).gameObject.activeInHierarchy);
+		}
 		Assert.False(controller.started);
 		Assert.Equal(0, controller.speed);
 		Engine.Run(1.1f);
