@@ -328,9 +328,9 @@ public class Controller : MonoBehaviour {
 		
 		
 		myLane = myLane + 1; //Which lane index are they going to.
-		// Lerp never fully reaches the target, so the loop exits only once x reaches or passes the
+		// Lerp never fully reaches the target, so the loop exits once x is within 0.001 of the
 		// lane; small lerpInfluence makes this slow.
-		while(player.transform.position.x < lane[myLane]) //While their position is less than the position of the lane they want to be in.
+		while(player.transform.position.x < lane[myLane] - 0.001f) //While their position is less than the position of the lane they want to be in.
 		{
 			
 			player.transform.position = Vector3.Lerp(player.transform.position, new Vector3(lane[myLane], player.transform.position.y,player.transform.position.z), lerpInfluence*Time.deltaTime); //Lerp the distance
@@ -342,7 +342,7 @@ public class Controller : MonoBehaviour {
 	public virtual IEnumerator MoveLeft() {
 			
 			myLane = myLane - 1; //Which lane index are they going to.
-			while(player.transform.position.x > lane[myLane]) //While their position is greater than the position of the lane they want to be in.
+			while(player.transform.position.x > lane[myLane] + 0.001f) //While their position is greater than the position of the lane they want to be in.
 			{
 				
 				player.transform.position = Vector3.Lerp(player.transform.position,new Vector3(lane[myLane], player.transform.position.y,player.transform.position.z), lerpInfluence*Time.deltaTime); //Lerp the distance
